@@ -28,5 +28,13 @@ namespace Foobar2000Helper
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern void RevokeServerObject ([In]uint dwCookie);
+        [DispId(1)]
+        public virtual extern bool Running { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)][DispId(1)] get; }
+        [DispId(2)]
+        public virtual extern object Server { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)][DispId(2)][return: MarshalAs(UnmanagedType.IDispatch)] get; }
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        public virtual extern void add_ServerStateChanged (_IClientHelperEvents07_ServerStateChangedEventHandler handler);
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        public virtual extern void remove_ServerStateChanged (_IClientHelperEvents07_ServerStateChangedEventHandler handler);
     }
 }

@@ -135,6 +135,31 @@ namespace Foobar2000Helper
             return;
         }
 
+        /// <summary>
+        /// Unadvises every sink still attached and releases the connection point.
+        /// </summary>
+        ~_IClientHelperEvents07_EventProvider ()
+        {
+            System.Threading.Monitor.Enter(this);
+            try
+                {
+                    if (this.m_ConnectionPoint != null)
+                        {
+                            foreach (_IClientHelperEvents07_SinkHelper tmpSinkHelper in this.m_aEventSinkHelpers)
+                                this.m_ConnectionPoint.Unadvise(tmpSinkHelper.m_dwCookie);
+                            System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                        }
+                }
+            catch (System.Exception)
+                {
+                    // An exception must not leave a finalizer.
+                }
+            finally
+                {
+                    System.Threading.Monitor.Exit(this);
+                }
+        }
+
         public void Dispose ()
         {
             // Runs this object's Finalize through reflection so its cleanup happens now.

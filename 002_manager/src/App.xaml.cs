@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace manager
+{
+    public partial class App : Application
+    {
+    }
+}
