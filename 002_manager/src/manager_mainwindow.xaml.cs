@@ -285,7 +285,7 @@ namespace manager
             // Foobar20000 object
             var helper = new Foobar2000Helper.ApplicationHelper07Class();
             // This throws when foobar2000 is not running or has no playlist named exactly like the
-            // library. In that case Commit and Remove Junk stay disabled.
+            // library's PlaylistName. In that case Commit and Remove Junk stay disabled.
             if (!helper.Running)
                 throw new Exception("Foobar2000 is not running");
 
@@ -301,7 +301,7 @@ namespace manager
             {
                 // The name comparison is case-sensitive, and only the first playlist with that
                 // name is read.
-                if (playlist.Name == libraryinfo.Name)
+                if (playlist.Name == libraryinfo.PlaylistName)
                 {
                     foundplaylist = true;
 
