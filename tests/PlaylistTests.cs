@@ -10,12 +10,13 @@ namespace manager.Tests
         {
             Folder.StartShipped();
             var library = Configuration.Libraries[0];
+            string relativepath = "아티스트\\앨범\\01 노래.flac";
             var track = new Track("아티스트", "앨범", "노래", Encoding.FLAC,
-                                  library.PlaylistRootPath + "아티스트\\앨범\\01 노래.flac",
+                                  library.PlaylistRootPath + relativepath,
                                   SynchronizedStatus.NOT_YET, library.Device);
 
             // As GuessFinalPath: the relative path's parts go through each IRenameAction in order.
-            string[] tokens = "아티스트\\앨범\\01 노래.flac".Split('\\');
+            string[] tokens = relativepath.Split('\\');
             foreach (var action in track.Actions.OfType<IRenameAction>())
                 action.Rename(track, tokens, out tokens);
 
