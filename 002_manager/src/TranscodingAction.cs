@@ -27,10 +27,12 @@ namespace manager
             info.RedirectStandardOutput = false;
             info.RedirectStandardError = false;
             info.WindowStyle = ProcessWindowStyle.Hidden;
-            Process process = Process.Start(info);
-            process.WaitForExit();
-            if (process.ExitCode != 0)
-                throw new Exception("transcoding error " + process.ExitCode);
+            using (Process process = Process.Start(info))
+            {
+                process.WaitForExit();
+                if (process.ExitCode != 0)
+                    throw new Exception("transcoding error " + process.ExitCode);
+            }
         }
 
         /// <summary>

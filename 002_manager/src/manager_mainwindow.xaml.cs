@@ -150,10 +150,12 @@ namespace manager
 
             progressbarWorker.Visibility = Visibility.Collapsed;
             
-            // Result is read only when the run was not cancelled, because reading Result after a
-            // cancelled run throws.
+            // Result is read only when the run was neither cancelled nor failed, because reading
+            // Result after such a run throws.
             if (e.Cancelled)
                 AddLog(LogMessage.Kind.INFO, "Canceled");
+            else if (e.Error != null)
+                AddLog(LogMessage.Kind.FAIL, "Commit was failed: " + e.Error.Message);
             else
             {
                 var data = (WorkerData) e.Result;
@@ -167,9 +169,9 @@ namespace manager
             buttonCommit.IsEnabled = true;
             buttomStop.IsEnabled = false;
 
-            // Stop disabled the whole window, and only the cancelled path enables it again.
-            if (e.Cancelled)
-                this.IsEnabled = true;
+            // Stop disabled the whole window. It may come after the last track's check, so the run
+            // ends uncancelled and the window is enabled again either way.
+            this.IsEnabled = true;
         }
 
         #endregion
@@ -229,7 +231,7 @@ namespace manager
             foreach (var file in di.GetFiles())
             {
                 // The extension is taken without its dot, for example "mp3" from "a.mp3".
-                var extension = file.Extension.Substring(1);
+                var extension = file.Extension.TrimStart('.');
                 if (!EncodingExtension.Extensions.Contains(extension)) // only add extensions
                     continue;
 
@@ -363,7 +365,8 @@ namespace manager
             this.textblockStatus.Text = "Committing...";
             this.progressbarWorker.Value = 0;
             this.progressbarWorker.Visibility = Visibility.Visible;
-            this.backworker.RunWorkerAsync();
+            // Commit runs on the worker thread, which cannot read the list view, so it gets the list.
+            this.backworker.RunWorkerAsync(this.listviewLibrary.ItemsSource);
         }
 
         private void buttomStop_Click(object sender, RoutedEventArgs e)
@@ -488,7 +491,7 @@ namespace manager
             //
             // calculate total number of tracks to sync
             //
-            foreach (Track track in this.listviewLibrary.ItemsSource)
+            foreach (Track track in (Tracks) args.Argument)
             {
                 if (!this.NeedSync(track))
                     continue;
@@ -501,7 +504,7 @@ namespace manager
             //
             var clearaction = new ClearAction(); // tmp dir stuff ...
 
-            foreach (Track track in this.listviewLibrary.ItemsSource)
+            foreach (Track track in (Tracks) args.Argument)
             {
                 //
                 // because this event handler is executed in another thread,
