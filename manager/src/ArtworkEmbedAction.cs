@@ -21,9 +21,9 @@ namespace manager
                 return;
 
             string directory = sourcepath.Substring(0, pos + 1);
-            string u_artwork = directory + "folder.jpg";
-            if (File.Exists(u_artwork)) // as default
-                EmbedArtwork(audiopath, u_artwork);
+            string artworkpath = directory + "folder.jpg";
+            if (File.Exists(artworkpath)) // as default
+                EmbedArtwork(audiopath, artworkpath);
         }
 
         /// <summary>
@@ -51,21 +51,21 @@ namespace manager
         /// </summary>
         private string ResizeImage(string picturepath)
         {
-            const int DEST_P = 300;
+            const int MAX_SIZE = 300;
             using (Image input = Image.FromFile(picturepath))
             {
-                if (input.Width > DEST_P || input.Height > DEST_P)
+                if (input.Width > MAX_SIZE || input.Height > MAX_SIZE)
                 {
                     int width, height;
                     if (input.Width < input.Height)
                     {
-                        height = DEST_P;
-                        width = input.Width * DEST_P / input.Height;
+                        height = MAX_SIZE;
+                        width = input.Width * MAX_SIZE / input.Height;
                     }
                     else
                     {
-                        width = DEST_P;
-                        height = input.Height * DEST_P / input.Width;
+                        width = MAX_SIZE;
+                        height = input.Height * MAX_SIZE / input.Width;
                     }
 
                     // A fixed file name, overwritten on each call, so only one resize can be in

@@ -96,9 +96,9 @@ namespace manager
             this.listboxLog.ScrollIntoView(msg);
         }
 
-        private void AddLog(LogMessage.Kind kind, string messsage)
+        private void AddLog(LogMessage.Kind kind, string message)
         {
-            var msg = new LogMessage(kind, messsage);
+            var msg = new LogMessage(kind, message);
 
             // Commit calls this from the worker thread. Invoke with Send priority blocks that
             // thread until the entry is shown.
@@ -182,8 +182,8 @@ namespace manager
             // The codec name is lower-cased. "vorbis" and "ogg" both map to OGG, and any other
             // codec becomes ETC.
             var encoding = Encoding.ETC;
-            string tmp_encoding = track.FormatTitle("%codec%");
-            switch (tmp_encoding.ToLower())
+            string codec = track.FormatTitle("%codec%");
+            switch (codec.ToLower())
             {
                 case "mp3":
                     encoding = Encoding.MP3; break;
@@ -284,7 +284,7 @@ namespace manager
             // all tracks
             int numtracks = 0;
             
-            // Foobar20000 object
+            // foobar2000 object
             var helper = new Foobar2000Helper.ApplicationHelper07Class();
             // This throws when foobar2000 is not running or has no playlist named exactly like the
             // library's PlaylistName. In that case Commit and Remove Junk stay disabled.
@@ -555,10 +555,10 @@ namespace manager
                         }
                         else if (action is ArtworkEmbedAction)
                         {
-                            var arwaction = (ArtworkEmbedAction) action;
+                            var artworkaction = (ArtworkEmbedAction) action;
                             // Artwork is read from the source file and written into the working
                             // copy.
-                            arwaction.Commit(tmp_workingpath, purepath);
+                            artworkaction.Commit(tmp_workingpath, purepath);
                         }
                         else if (action is RomanizationAction)
                         {

@@ -44,8 +44,8 @@ namespace manager
         {
             template = template.Replace("%input%", "\"" + input + "\"");
             template = template.Replace("%output%", "\"" + output + "\"");
-            string[] image = template.Split(new char[] { ' ' }, 2);
-            Execute(image[0], image[1]);
+            string[] command = template.Split(new char[] { ' ' }, 2);
+            Execute(command[0], command[1]);
         }
 
         /// <summary>
