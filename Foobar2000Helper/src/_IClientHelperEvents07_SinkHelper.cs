@@ -52,7 +52,7 @@ namespace Foobar2000Helper
             ComTypes.IConnectionPoint tmpConnectionPoint = null;
             System.Guid tmpIID = new System.Guid(new byte[]  {222, 152, 36, 17, 57, 144, 56, 65, 145, 233, 75, 147, 134, 48, 153, 102});
             this.m_ConnectionPointContainer.FindConnectionPoint(ref tmpIID, out tmpConnectionPoint);
-            this.m_ConnectionPoint = ((ComTypes.IConnectionPoint)(tmpConnectionPoint));
+            this.m_ConnectionPoint = tmpConnectionPoint;
             this.m_aEventSinkHelpers = new System.Collections.ArrayList();
             return;				
         }
@@ -100,7 +100,7 @@ namespace Foobar2000Helper
                                         _IClientHelperEvents07_SinkHelper tmpSinkHelper = ((_IClientHelperEvents07_SinkHelper)(this.m_aEventSinkHelpers[i]));
                                         // Only the first sink whose delegate equals the handler is
                                         // removed, so each call undoes one add.
-                                        if ((tmpSinkHelper.m_ServerStateChangedDelegate != null && tmpSinkHelper.m_ServerStateChangedDelegate.Equals(handler) == true))
+                                        if (tmpSinkHelper.m_ServerStateChangedDelegate != null && tmpSinkHelper.m_ServerStateChangedDelegate.Equals(handler))
                                         {
                                             this.m_aEventSinkHelpers.RemoveAt(i);
                                             this.m_ConnectionPoint.Unadvise(tmpSinkHelper.m_dwCookie);

@@ -17,7 +17,7 @@ namespace manager
         /// </summary>
         public void Rename(Track track, string[] input, out string[] output)
         {
-            if (input.Length <= 2)
+            if (input.Length <= this.level + 1)
             {
                 output = new string[this.level + 1];
                 for (int i = 0; i < this.level + 1; ++i)

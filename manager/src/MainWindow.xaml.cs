@@ -567,7 +567,6 @@ namespace manager
                         }
                         else if (action is FlattenStructureAction)
                         {
-                            var stractuion = (FlattenStructureAction)action;
                             // nothing to do
                         }
                     }
@@ -598,7 +597,7 @@ namespace manager
                 {
                     // notify worker
                     worker.ReportProgress(
-                        (int) (((float) (ret.NumSuccessful + ret.NumFailed) / (float) ret.NumTasks) * 100));
+                        (int) (((float) (ret.NumSuccessful + ret.NumFailed) / ret.NumTasks) * 100));
                 }
             }
 

@@ -31,7 +31,7 @@ namespace manager
                     const int HANG_FINAL = 55203;
                     if (HANG_INITIAL <= i && i <= HANG_FINAL)
                     {
-                        i = (int)i - HANG_INITIAL;
+                        i = i - HANG_INITIAL;
                         int jongi = i % jongsungtbl.Length;
                         int jungi = i / jongsungtbl.Length % jungsungtbl.Length;
                         // 21*28 = 588 syllables share each initial, and 19*588 = 11172 covers the
